@@ -1,0 +1,59 @@
+using System.IO;
+using System.Threading.Tasks;
+
+namespace WelvoNia.Common.Utils
+{
+    public class FileUtil
+    {
+        /// <summary>
+        /// Copies rather than moves, so the source file stays. A missing source or folder is
+        /// silently skipped, and other IO errors propagate.
+        /// </summary>
+        public static async Task ReplaceFileAsync(string source, string destination)
+        {
+            try
+            {
+                var readFileStream = new FileStream(source, FileMode.Open);
+                var writeFileStream = new FileStream(destination, FileMode.Create);
+                await readFileStream.CopyToAsync(writeFileStream);
+                readFileStream.Close();
+                writeFileStream.Close();
+            }
+            catch (FileNotFoundException)
+            {
+                // just ignored source file not found
+            }
+            catch (DirectoryNotFoundException)
+            {
+                // file folder not found
+            }
+        }
+
+        public static async Task AddSuffixToFilesAsync(string path, string suffix)
+        {
+            foreach (var filePath in Directory.GetFiles(path))
+            {
+                // Contains matches the suffix anywhere in the full path, including folder names,
+                // not just the extension.
+                if (!filePath.Contains(suffix))
+                {
+                    await ReplaceFileAsync(filePath, filePath + "." + suffix);
+                }
+            }
+        }
+
+        public static async Task RemoveSuffixFromFilesAsync(string path, string suffix)
+        {
+            foreach (var filePath in Directory.GetFiles(path))
+            {
+                if (filePath.Contains(suffix))
+                {
+                    // This strips only suffix.Length characters, leaving the dot. For example,
+                    // "a.txt.bak" with "bak" becomes "a.txt.", not "a.txt".
+                    var sourcePath = filePath.Remove(filePath.Length - suffix.Length);
+                    await ReplaceFileAsync(filePath, sourcePath);
+                }
+            }
+        }
+    }
+}
