@@ -8,6 +8,7 @@ using System.Windows;
 using WelvoNia.Services.Common.Log;
 using WelvoNia.Update.Resources.Localization;
 using WelvoNia.Update.Utils;
+using FileUtil = WelvoNia.Update.Utils.FileUtil;
 
 namespace WelvoNia.Update.Models;
 
