@@ -66,9 +66,7 @@ namespace WelvoNia.Common.Utils
             // be null when the game is not in the registry.
             if (!Directory.Exists(configGameLocation) || !File.Exists(gameLaunchPathInConfig))
             {
-                // This throws if the Path object itself is absent, because only the key inside it
-                // is assigned.
-                parseConfig["Path"]["GameLocation"] = GameInfoModel.GameLocation;
+                (parseConfig["Path"] ??= new JObject())["GameLocation"] = GameInfoModel.GameLocation;
             }
         }
 

@@ -33,9 +33,7 @@ namespace WelvoNia.Common.Utils
         {
             foreach (var filePath in Directory.GetFiles(path))
             {
-                // Contains matches the suffix anywhere in the full path, including folder names,
-                // not just the extension.
-                if (!filePath.Contains(suffix))
+                if (!filePath.EndsWith("." + suffix))
                 {
                     await ReplaceFileAsync(filePath, filePath + "." + suffix);
                 }
@@ -46,11 +44,9 @@ namespace WelvoNia.Common.Utils
         {
             foreach (var filePath in Directory.GetFiles(path))
             {
-                if (filePath.Contains(suffix))
+                if (filePath.EndsWith("." + suffix))
                 {
-                    // This strips only suffix.Length characters, leaving the dot. For example,
-                    // "a.txt.bak" with "bak" becomes "a.txt.", not "a.txt".
-                    var sourcePath = filePath.Remove(filePath.Length - suffix.Length);
+                    var sourcePath = filePath.Remove(filePath.Length - suffix.Length - 1);
                     await ReplaceFileAsync(filePath, sourcePath);
                 }
             }
