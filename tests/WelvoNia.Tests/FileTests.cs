@@ -53,7 +53,11 @@ namespace WelvoNia.Tests
             var file = Path.Combine(_folder, "abc");
             File.WriteAllText(file, "abc", Encoding.ASCII);
 
-            Assert.True(HashUtil.CheckFileSha1(file, " A9993E364706816ABA3E25717850C26C9CD0D89D "));
+            // Another reader holds the file and shares reading only, as with a read-only file.
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.True(HashUtil.CheckFileSha1(file, " A9993E364706816ABA3E25717850C26C9CD0D89D "));
+            }
             Assert.False(HashUtil.CheckFileSha1(file, "0000000000000000000000000000000000000000"));
             Assert.Throws<FileNotFoundException>(() => HashUtil.CheckFileSha1(file + ".missing", "a9993e"));
             Assert.Throws<NullReferenceException>(() => HashUtil.CheckFileSha1(file, ""));

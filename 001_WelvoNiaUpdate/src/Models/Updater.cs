@@ -23,7 +23,7 @@ public class Updater
     public void InstallClient()
     {
         _logger.Info("Kill mitavia.");
-        KillMitavia();
+        KillMitavia().Wait();
         var appsettingPath = Path.Combine(_installDirectory, "appsettings.json");
         JObject? configuration = null;
         _logger.Info("Start parsing config file");
@@ -76,7 +76,7 @@ public class Updater
     }
 
     //强行杀死相关进程
-    private async void KillMitavia()
+    private async Task KillMitavia()
     {
         var processes = Process.GetProcessesByName("WelvoNia");
         foreach (var p in processes)
@@ -169,7 +169,7 @@ public class Updater
         catch (Exception e)
         {
             _logger.Info(e.Message);
-            throw;
+            return UpdateInfo.BuildFromApiData(null);
         }
         var result = JObject.Parse(dataResult);
         var resultCode = result["code"].Value<int>();
@@ -186,10 +186,10 @@ public class Updater
         if (!Directory.Exists(currentDir))
             return UpdateInfo.BuildFromApiData(null);
         var downloadUrls = result["data"]["downloadUrlList"];
+        var isDownloadSuccess = false;
         foreach (var downloadUrl in downloadUrls)
         {
             var hasRetryTimes = 0;
-            var isDownloadSuccess = false;
             var url = downloadUrl.Value<string>();
             //一个服务器尝试两次
             while (true)
@@ -224,6 +224,8 @@ public class Updater
                 break;
             }
         }
+        if (!isDownloadSuccess)
+            return UpdateInfo.BuildFromApiData(null);
         return updateInfo;
     }
     private void UnzipClient(string filename)
@@ -240,8 +242,8 @@ public class Updater
             FileName = Path.Combine(_installDirectory, "WelvoNia.exe"),
             ErrorDialog = true,
             UseShellExecute = false,
-            RedirectStandardError = true,
-            RedirectStandardOutput = true,
+            RedirectStandardError = false,
+            RedirectStandardOutput = false,
             WorkingDirectory = _installDirectory
         });
     }

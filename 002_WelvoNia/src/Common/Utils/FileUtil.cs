@@ -13,8 +13,8 @@ namespace WelvoNia.Common.Utils
         {
             try
             {
-                var readFileStream = new FileStream(source, FileMode.Open);
-                var writeFileStream = new FileStream(destination, FileMode.Create);
+                using var readFileStream = new FileStream(source, FileMode.Open, FileAccess.Read);
+                using var writeFileStream = new FileStream(destination, FileMode.Create);
                 await readFileStream.CopyToAsync(writeFileStream);
                 readFileStream.Close();
                 writeFileStream.Close();

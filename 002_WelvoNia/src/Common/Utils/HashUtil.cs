@@ -27,8 +27,8 @@ namespace WelvoNia.Common.Utils
             {
                 throw new NullReferenceException("sha1 is null");
             }
-            var fs = new FileStream(dest, FileMode.Open);
-            var sha1Obj = SHA1.Create();
+            using var fs = new FileStream(dest, FileMode.Open, FileAccess.Read);
+            using var sha1Obj = SHA1.Create();
             var hashBytes = sha1Obj.ComputeHash(fs);
             var builder = new StringBuilder();
             foreach (var t in hashBytes)

@@ -13,11 +13,11 @@ namespace WelvoNia.Common.Utils
         /// </summary>
         public static async Task<string> SwitchDownloadServer(string server, IList<string> servers)
         {
-            var httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
             try
             {
                 // Any non-success status counts as unreachable, just like a network error.
-                var response = await httpClient.GetAsync(new Uri(server));
+                using var response = await httpClient.GetAsync(new Uri(server));
                 response.EnsureSuccessStatusCode();
             }
             catch (Exception)

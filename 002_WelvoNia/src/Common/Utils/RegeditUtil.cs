@@ -20,14 +20,15 @@ namespace WelvoNia.Common.Utils
         {
             // Returns null when the node is missing, and "" when the node exists but the value
             // does not.
-            return Software.OpenSubKey(node, true)?.GetValue(name, "");
+            using var nodeKey = Software.OpenSubKey(node, true);
+            return nodeKey?.GetValue(name, "");
         }
         
         public static void AddItem(string node, string name, object value)
         {
             // CreateSubKey opens the node if it already exists, so repeated calls just overwrite
             // the value.
-            var newNode = Software.CreateSubKey(node);
+            using var newNode = Software.CreateSubKey(node);
             newNode?.SetValue(name, value);
         }
     }
