@@ -110,12 +110,11 @@ public class Updater
 
     private void WriteVersionToConfig(UpdateInfo updateInfo, JObject? configuration, string configFilePath)
     {
-        string version = updateInfo.Version;
         if (configuration == null)
         {
             configuration = ConfigurationUtil.GetConfiguration(configFilePath);
         }
-        configuration["Version"] = version;
+        configuration["Version"] = updateInfo.Version;
         ConfigurationUtil.SetConfiguration(configuration, configFilePath);
     }
     private void CreateShortcut()
@@ -136,7 +135,7 @@ public class Updater
     {
         UpdateInfo updateInfo = null;
         WebClient client = null;
-        var maxRetryTimes = 0;
+        var retryTimes = 0;
         //创建连接
         while (true)
         {
@@ -151,8 +150,8 @@ public class Updater
             catch (Exception e)
             {
                 _logger.Error("Error whild creating web client: " + e.Message);
-                maxRetryTimes++;
-                if (maxRetryTimes >= 2)
+                retryTimes++;
+                if (retryTimes >= 2)
                 {
                     MessageBox.Show("无法建立连接，请稍后再试。如果此问题持续出现,请提交日志文件。");
                     Application.Current.Shutdown();

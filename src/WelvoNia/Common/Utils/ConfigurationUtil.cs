@@ -84,7 +84,7 @@ namespace WelvoNia.Common.Utils
 
             // Only "true"/"false" (any case) survive. Anything else is replaced with the string
             // "false", not a JSON boolean.
-            if (!bool.TryParse(configLaunchViaSteam, out var launchViaSteam))
+            if (!bool.TryParse(configLaunchViaSteam, out _))
             {
                 parseConfig["LaunchViaSteam"] = "false";
             }
@@ -102,7 +102,7 @@ namespace WelvoNia.Common.Utils
                 configActivateLanguageReplace = "";
             }
 
-            if (!bool.TryParse(configActivateLanguageReplace, out var activateLanguageReplace))
+            if (!bool.TryParse(configActivateLanguageReplace, out _))
             {
                 // An unreadable value defaults to enabled here, unlike LaunchViaSteam.
                 parseConfig["ActivateLanguageReplace"] = "true";

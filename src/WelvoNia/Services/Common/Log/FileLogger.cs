@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using WelvoNia.Services.Common.Log;
 
 namespace WelvoNia.Services.Common.Log
 {
