@@ -16,8 +16,6 @@ namespace WelvoNia.Common.Utils
                 using var readFileStream = new FileStream(source, FileMode.Open, FileAccess.Read);
                 using var writeFileStream = new FileStream(destination, FileMode.Create);
                 await readFileStream.CopyToAsync(writeFileStream);
-                readFileStream.Close();
-                writeFileStream.Close();
             }
             catch (FileNotFoundException)
             {

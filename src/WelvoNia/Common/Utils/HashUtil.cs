@@ -39,7 +39,6 @@ namespace WelvoNia.Common.Utils
             }
             var targetSHA1 = sha1.Trim().ToLower();
             var fileSHA1 = builder.ToString().Trim().ToLower();
-            fs.Close();
             return string.Compare(targetSHA1, fileSHA1) == 0;
         }
     }
